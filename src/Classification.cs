@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Text;
 using UnityEngine;
-using MysticJSON;
+using MiniJSON;
 
 public class Classification : MonoBehaviour {
 

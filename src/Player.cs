@@ -231,6 +231,16 @@ public class Player : MonoBehaviour
 		GoogleAnalytics.Event("game", "fall", "fall", 0);
 	}
 
+	void OnTriggerEnter2D(Collider2D other)
+	{
+		// An enemy's trigger tackles once: it is switched off until PlayerEnemy.Awake resets it.
+		if (!falling && other.name == "trigger")
+		{
+			other.enabled = false;
+			Fall();
+		}
+	}
+
 	private IEnumerator _Fall()
 	{
 		// Saved before the slide so that Revive restarts the run where the tackle happened, not
