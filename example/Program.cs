@@ -7,6 +7,7 @@ using UnityEngine;
 
 public static class Program {
 	public static void Main() {
+		if (Environment.GetEnvironmentVariable("SEED") != null) UnityEngine.Random.InitState(int.Parse(Environment.GetEnvironmentVariable("SEED")));
 		Scene.Build(Environment.GetEnvironmentVariable("SCORES_URL"));
 		Engine.Frame();
 		string line;
@@ -55,13 +56,14 @@ public static class Program {
 		StringBuilder sb = new StringBuilder();
 		foreach (GameObject root in Scene.roots) Describe(root.transform, sb);
 		Player p = Player.self;
-		int enemies = 0;
+		string enemies = "";
 		foreach (Transform e in GameController.self.field) {
-			if (e.gameObject.activeSelf && e.GetComponent<PlayerEnemy>() != null) enemies++;
+			PlayerEnemy enemy = e.GetComponent<PlayerEnemy>();
+			if (e.gameObject.activeSelf && enemy != null) enemies += string.Format(CultureInfo.InvariantCulture, " {0} ({1:F0}, {2:F0})", enemy.type, e.position.x, e.position.y);
 		}
-		sb.AppendFormat(CultureInfo.InvariantCulture, "player: x={0:F1} {1}, lives {2}, goals {3}, field y={4:F0}, enemies {5}, camera at {6}\n",
+		sb.AppendFormat(CultureInfo.InvariantCulture, "player: x={0:F1} {1}, lives {2}, goals {3}, field y={4:F0}, kick buttons {7}, camera at {6}\nenemies:{5}\n",
 			p.transform.position.x, p.falling ? "falling" : p.run ? "running" : "standing", p.lives, GameController.self.goals,
-			GameController.self.field.localPosition.y, enemies, Camera.main.transform.position);
+			GameController.self.field.localPosition.y, enemies, Camera.main.transform.position, p.kickCenter.transform.localScale.x > 0.5f ? "shown" : "hidden");
 		return sb.ToString();
 	}
 
@@ -71,9 +73,11 @@ public static class Program {
 		TextMesh text = go.GetComponent<TextMesh>();
 		TypogenicText typo = go.GetComponent<TypogenicText>();
 		Switch sw = go.GetComponent<Switch>();
-		if (text != null) sb.Append("label " + go.name + ": " + text.text.Replace("\n", " ") + "\n");
-		if (typo != null && typo.Text != "") sb.Append("label " + t.parent.parent.name + "/" + t.parent.name + ": " + typo.Text + "\n");
+		if (text != null) sb.Append("label " + go.name + ": " + text.text.Replace("\n", " ") + (text.fontSize > 0 ? " (size " + text.fontSize + ")" : "") + "\n");
+		if (typo != null && typo.Text != "") sb.Append("label " + t.parent.parent.name + "/" + t.parent.name + "/" + go.name + ": " + typo.Text + "\n");
 		if (sw != null) sb.Append("switch " + go.name + ": " + sw.state + "\n");
+		ClassificationScroll scroll = go.GetComponent<ClassificationScroll>();
+		if (scroll != null) sb.AppendFormat(CultureInfo.InvariantCulture, "scroll {0}: y={1:F1}\n", go.name, scroll.target.transform.localPosition.y);
 		AudioController audio = go.GetComponent<AudioController>();
 		if (audio != null) {
 			foreach (AudioSource source in audio.used) {

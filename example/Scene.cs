@@ -8,6 +8,7 @@ public static class Scene {
 	public static List<GameObject> roots = new List<GameObject>();
 	const int UI = 1 << 0;
 	const int Bodies = 8;
+	const int Table = 9;
 
 	static GameObject Obj(string name, Transform parent, float x = 0, float y = 0, float z = 0) {
 		GameObject go = new GameObject(name);
@@ -73,7 +74,7 @@ public static class Scene {
 		Collider2D t = Add<Collider2D>(trigger);
 		t.isTrigger = true;
 		t.enabled = false;
-		t.size = new Vector2(8, 8);
+		t.size = new Vector2(4, 4);
 		GameObject body = Obj("body", m.transform);
 		Obj("shield", Obj("body", body.transform).transform);
 		GameObject head = Obj("head", Obj("neck", body.transform).transform);
@@ -231,7 +232,7 @@ public static class Scene {
 		GameObject playerObj = Obj("Player", null);
 		playerObj.layer = Bodies;
 		Player player = Add<Player>(playerObj);
-		Add<Collider2D>(playerObj).size = new Vector2(8, 8);
+		Add<Collider2D>(playerObj).size = new Vector2(4, 4);
 		Add<TouchCall>(grass).target = playerObj;
 		foreach (string team in names) {
 			Model(team, playerObj.transform);
@@ -247,6 +248,7 @@ public static class Scene {
 		player.kickLeft = Button("kick_left", camT, -15, -25, player, "Kick");
 		player.kickCenter = Button("kick_center", camT, 0, -25, player, "Kick");
 		player.kickRight = Button("kick_right", camT, 15, -25, player, "Kick");
+		foreach (TouchButton kick in new TouchButton[] { player.kickLeft, player.kickCenter, player.kickRight }) kick.transform.localScale = Vector3.zero;
 		player.kickLeft.Set(player, "left");
 		player.kickCenter.Set(player, "center");
 		player.kickRight.Set(player, "right");
@@ -270,7 +272,10 @@ public static class Scene {
 		TouchButton show = Add<TouchButton>(tableButton.gameObject);
 		show.target = table;
 		show.method = "Show";
+		// The rows take their drags from a touch manager of their own, since a drag disables the interface's.
+		Add<TouchManager2D>(Obj("table touch", null)).mask = 1 << Table;
 		GameObject rows = Obj("rows", panel.transform, 0, -40);
+		rows.layer = Table;
 		Add<Collider2D>(rows).size = new Vector2(60, 80);
 		ClassificationScroll scroll = Add<ClassificationScroll>(rows);
 		scroll.target = Add<Move>(Obj("rows", rows.transform, 0, 40));

@@ -14,12 +14,7 @@ public static class Tools {
 	/// </summary>
 	public static string Md5(string text)
 	{
-		StringBuilder sb = new StringBuilder();
-		foreach (byte b in MD5.HashData(Encoding.UTF8.GetBytes(text)))
-		{
-			sb.Append(b.ToString("x2"));
-		}
-		return sb.ToString();
+		return System.Convert.ToHexString(MD5.HashData(Encoding.UTF8.GetBytes(text))).ToLowerInvariant();
 	}
 
 	/// <summary>

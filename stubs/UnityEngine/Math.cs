@@ -1,6 +1,7 @@
 // Stand-in for the game engine's (UnityEngine) value types and maths: vectors, quaternion, colours,
 // Mathf and Random, as the project's scripts use them.
 using System;
+using System.Globalization;
 
 namespace UnityEngine {
 
@@ -22,7 +23,7 @@ public struct Vector2 {
 	public static implicit operator Vector3(Vector2 v) { return new Vector3(v.x, v.y, 0); }
 	public static implicit operator Vector2(Vector3 v) { return new Vector2(v.x, v.y); }
 
-	public override string ToString() { return string.Format("({0:F1}, {1:F1})", x, y); }
+	public override string ToString() { return string.Format(CultureInfo.InvariantCulture, "({0:F1}, {1:F1})", x, y); }
 }
 
 public struct Vector3 {
@@ -54,7 +55,7 @@ public struct Vector3 {
 	public static Vector3 operator *(float d, Vector3 a) { return a * d; }
 	public static Vector3 operator /(Vector3 a, float d) { return new Vector3(a.x / d, a.y / d, a.z / d); }
 
-	public override string ToString() { return string.Format("({0:F1}, {1:F1}, {2:F1})", x, y, z); }
+	public override string ToString() { return string.Format(CultureInfo.InvariantCulture, "({0:F1}, {1:F1}, {2:F1})", x, y, z); }
 }
 
 public struct Quaternion {
@@ -82,7 +83,7 @@ public struct Color {
 
 	public static Color white { get { return new Color(1, 1, 1, 1); } }
 
-	public override string ToString() { return string.Format("RGBA({0:F2}, {1:F2}, {2:F2}, {3:F2})", r, g, b, a); }
+	public override string ToString() { return string.Format(CultureInfo.InvariantCulture, "RGBA({0:F2}, {1:F2}, {2:F2}, {3:F2})", r, g, b, a); }
 }
 
 public struct Color32 {
