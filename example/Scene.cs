@@ -104,7 +104,6 @@ public static class Scene {
 		string[] clips = { "ambiente_comienzo", "silbato_corto", "balon", "ambiente_gol", "silbato_gol", "ambiente_falta", "silbato_falta", "silbato_final", "ambiente_final" };
 		sounds.clips = System.Array.ConvertAll(clips, c => new AudioClip { name = c, length = 2 });
 		sounds.musicSource = Add<AudioSource>(Obj("music", audio.transform));
-		sounds.musicClips = new AudioClip[0];
 		sounds.poolSize = 8;
 
 		// The camera starts on the menu, 500 to the right of the pitch.

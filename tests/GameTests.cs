@@ -115,6 +115,8 @@ public class GameTests {
 		Assert.True(Player.self.kickCenter.transform.localScale.x > 0.9f);
 		Play("tap kick_center", "wait 8");
 		Assert.Equal(game.goals > 0 ? -700 : -500, game.porteria.localPosition.y);
+		// The enemies follow the field length: 7 at -500, 11 at -700.
+		Assert.Equal(game.goals > 0 ? 11 : 7, EnemyCount());
 		Assert.Equal(game.goals.ToString(), Text("goal_count"));
 		Assert.True(Player.self.run);
 		Assert.Equal(0, Player.self.kickCenter.transform.localScale.x);

@@ -69,6 +69,7 @@ public sealed class GameObject : Object {
 
 	public T AddComponent<T>() where T : Component, new() {
 		T component = new T();
+		Engine.EmptyArrays(component);
 		Attach(component);
 		if (!Engine.loading && activeInHierarchy) Engine.Awaken(component);
 		return component;
@@ -404,6 +405,13 @@ public static class Engine {
 		} catch (TargetInvocationException e) {
 			Debug.LogError(e.InnerException);
 			return null;
+		}
+	}
+
+	/// <summary>As the engine's serialization does, a new component's public arrays start empty, not null.</summary>
+	internal static void EmptyArrays(Component c) {
+		foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public)) {
+			if (f.FieldType.IsArray && f.GetValue(c) == null) f.SetValue(c, Array.CreateInstance(f.FieldType.GetElementType(), 0));
 		}
 	}
 
