@@ -105,21 +105,29 @@ public class GameTests {
 	}
 
 	[Fact]
-	public void NearTheGoalTheKicksPopInAndAKickEndsInTheNextMatch() {
+	public void NearTheGoalTheKicksPopInAndAKickIsAGoalOrAMissThenTheNextMatch() {
 		Game();
 		StartRun();
-		game.ResetEnemies();
-		Assert.Equal(0, Player.self.kickCenter.transform.localScale.x);
-		Play("wait 12");
-		Assert.False(Player.self.run);
-		Assert.True(Player.self.kickCenter.transform.localScale.x > 0.9f);
-		Play("tap kick_center", "wait 8");
-		Assert.Equal(game.goals > 0 ? -700 : -500, game.porteria.localPosition.y);
-		// The enemies follow the field length: 7 at -500, 11 at -700.
-		Assert.Equal(game.goals > 0 ? 11 : 7, EnemyCount());
-		Assert.Equal(game.goals.ToString(), Text("goal_count"));
-		Assert.True(Player.self.run);
-		Assert.Equal(0, Player.self.kickCenter.transform.localScale.x);
+		bool goal = false, miss = false;
+		for (int round = 0; round < 8 && !(goal && miss); round++) {
+			game.ResetEnemies();
+			float distance = game.porteria.localPosition.y;
+			int goals = game.goals;
+			Assert.Equal(0, Player.self.kickCenter.transform.localScale.x);
+			while (Player.self.run) Engine.Frame();
+			Play("wait 1");
+			Assert.True(Player.self.kickCenter.transform.localScale.x > 0.9f);
+			Play("tap kick_center", "wait 8");
+			bool scored = game.goals == goals + 1;
+			goal |= scored;
+			miss |= game.goals == goals;
+			Assert.Equal(distance - (scored ? 200 : 0), game.porteria.localPosition.y);
+			Assert.Equal(game.goals.ToString(), Text("goal_count"));
+			Assert.True(Player.self.run);
+			// The enemies follow the free field length: 7 with the goal at -500, 11 at -700.
+			Assert.Equal(Mathf.FloorToInt((-game.porteria.localPosition.y - 120) / 50), EnemyCount());
+		}
+		Assert.True(goal && miss);
 	}
 
 	static void LoseLastLife() {
