@@ -302,13 +302,18 @@ public class ComponentTests {
 		Assert.Equal(1, mesh.triangles[2]);
 	}
 
-	static Scroll ScrollScene(bool paged) {
+	/// <summary>A component on a large area that a touch manager feeds.</summary>
+	static T DragArea<T>() where T : Component, new() {
 		Clean();
 		MainCamera();
 		Add<TouchManager2D>(Obj("touch")).mask = 1;
 		GameObject area = Obj("area");
 		Add<Collider2D>(area).size = new Vector2(200, 200);
-		Scroll scroll = Add<Scroll>(area);
+		return Add<T>(area);
+	}
+
+	static Scroll ScrollScene(bool paged) {
+		Scroll scroll = DragArea<Scroll>();
 		scroll.width = 10;
 		scroll.count = 5;
 		scroll.visibleWidth = 20;
@@ -360,12 +365,7 @@ public class ComponentTests {
 
 	[Fact]
 	public void ClassificationScrollPagesByDragAndClampsItsPage() {
-		Clean();
-		MainCamera();
-		Add<TouchManager2D>(Obj("touch")).mask = 1;
-		GameObject area = Obj("area");
-		Add<Collider2D>(area).size = new Vector2(200, 200);
-		ClassificationScroll scroll = Add<ClassificationScroll>(area);
+		ClassificationScroll scroll = DragArea<ClassificationScroll>();
 		scroll.target = Add<Move>(Obj("content"));
 		scroll.page_width = -40;
 		scroll.page_limit = 2;

@@ -33,10 +33,7 @@ public class GameTests {
 			Clean();
 			PlayerPrefs.SetInt("favourite_team", favourite);
 			for (int seed = 0; seed < 10; seed++) {
-				Clean(keepPrefs: true);
-				UnityEngine.Random.InitState(seed);
-				Scene.Build(null);
-				Engine.Frame();
+				Game(keepPrefs: true, device: () => UnityEngine.Random.InitState(seed));
 				Assert.Equal(favourite, game.country_you);
 				Assert.NotEqual(game.country_you, game.country_rival);
 			}
@@ -347,10 +344,7 @@ public class GameTests {
 
 	[Fact]
 	public void LabelsSwitchesAndSpritesFollowTheDeviceLanguage() {
-		Clean();
-		Application.systemLanguage = SystemLanguage.Spanish;
-		Scene.Build(null);
-		Engine.Frame();
+		Game(device: () => Application.systemLanguage = SystemLanguage.Spanish);
 		Assert.Equal("JUGAR", Text("play_label"));
 		Assert.Equal(28, Get<TextMesh>("play_label").fontSize);
 		Assert.Equal("Spanish", Get<Switch>("logo").state);
@@ -365,10 +359,7 @@ public class GameTests {
 
 	[Fact]
 	public void StringsFallBackToTheDefaultLanguageAndThenToNull() {
-		Clean();
-		Application.systemLanguage = SystemLanguage.French;
-		Scene.Build(null);
-		Engine.Frame();
+		Game(device: () => Application.systemLanguage = SystemLanguage.French);
 		Assert.Equal("PLAY", Text("play_label"));
 		Assert.Equal("Default", Get<Switch>("logo").state);
 		Assert.Equal("null", Strings.s("no such key"));
@@ -376,11 +367,10 @@ public class GameTests {
 
 	[Fact]
 	public void TheDesignAreaIsFittedToTheScreen() {
-		Clean();
-		Screen.width = 768;
-		Screen.height = 1024;
-		Scene.Build(null);
-		Engine.Frame();
+		Game(device: () => {
+			Screen.width = 768;
+			Screen.height = 1024;
+		});
 		// Wider than the design aspect: the height is kept and 720 - 640 units show beside.
 		Assert.Equal(4, Camera2D.self.offsetX, 3);
 		Assert.Equal(48, Camera.main.orthographicSize);

@@ -29,9 +29,13 @@ public static class World {
 		Console.SetOut(output);
 	}
 
-	/// <summary>The game as the start builds it; with no service given, its posts are refused at once.</summary>
-	public static void Game(string scoresUrl = "http://127.0.0.1:9/", bool keepPrefs = false) {
+	/// <summary>
+	/// The game as the start builds it, on a device that `device` may set up first; with no service
+	/// given, its posts are refused at once.
+	/// </summary>
+	public static void Game(string scoresUrl = "http://127.0.0.1:9/", bool keepPrefs = false, Action device = null) {
 		Clean(keepPrefs);
+		if (device != null) device();
 		Scene.Build(scoresUrl);
 		Engine.Frame();
 	}
