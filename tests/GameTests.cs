@@ -1,5 +1,4 @@
 using System.Net;
-using System.Net.Http;
 using System.Net.Sockets;
 using System.Collections.Generic;
 using ChartboostSDK;
@@ -298,9 +297,13 @@ public class GameTests {
 			Assert.Equal("open", Get<Switch>("button").state);
 
 			// A post with a wrong hash is refused and changes nothing.
-			HttpResponseMessage refused = new HttpClient().PostAsync(url, new FormUrlEncodedContent(new Dictionary<string, string> {
-				{ "data", "{\"action\":\"score\",\"country_you\":\"spain\",\"country_rival\":\"brazil\",\"goals\":9}" }, { "hash", "0" } })).Result;
-			Assert.Equal(HttpStatusCode.Forbidden, refused.StatusCode);
+			WWWForm form = new WWWForm();
+			form.AddField("data", "{\"action\":\"score\",\"country_you\":\"spain\",\"country_rival\":\"brazil\",\"goals\":9}");
+			form.AddField("hash", "0");
+			Assert.StartsWith("403", new WWW(url, form).error);
+			Classification.self.Read();
+			Play("wait 0.1");
+			Assert.Equal("2. Spain 0 3 -3", Row(1));
 
 			LoseLastLife();
 			game.goals = 2;

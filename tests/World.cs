@@ -23,7 +23,8 @@ public static class World {
 		Screen.height = 960;
 		Application.platform = RuntimePlatform.LinuxPlayer;
 		Application.systemLanguage = SystemLanguage.English;
-		if (!keepPrefs) PlayerPrefs.path = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid() + ".json");
+		PlayerPrefs.path = Path.Combine(Path.GetTempPath(), "football-runner-test-prefs.json");
+		if (!keepPrefs) File.Delete(PlayerPrefs.path);
 		UnityEngine.Random.InitState(2);
 		output = new StringWriter();
 		Console.SetOut(output);

@@ -153,7 +153,7 @@ public class WWWForm {
 	public void AddField(string fieldName, string value) { fields.Add(new KeyValuePair<string, string>(fieldName, value)); }
 }
 
-/// <summary>A real HTTP POST of the form's fields; error is null on success.</summary>
+/// <summary>A real HTTP POST of the form's fields, made at once; error is null on success.</summary>
 public class WWW {
 	static HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(5) };
 	public bool isDone;
