@@ -89,6 +89,11 @@ public class AudioController : MonoBehaviour {
 	List<AudioSource> toremove = new List<AudioSource>();
 	
 	void Awake() {
+		// The first layer reads the saved choice (on when nothing is saved) into the global flags.
+		if (self==null) {
+			music = PlayerPrefs.GetInt("music", 1)==1;
+			sound = PlayerPrefs.GetInt("sound", 1)==1;
+		}
 		// The layer starts from the global flags; later toggles arrive through `SetMusic` and
 		// `SetSound`.
 		playMusic = music;

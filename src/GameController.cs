@@ -131,6 +131,9 @@ public class GameController : MonoBehaviour {
 			// is 3..8, which maps to 3..7 or 0.
 			SetCountryRival(Random.Range(index + 1, index + players.Length - 1));
 			enemies = new List<PlayerEnemy>();
+			foreach (Switch button in sound_buttons) {
+				button.Set(AudioController.sound ? "on" : "off", false);
+			}
 
 			GoogleAnalytics.View("home");
 			AndroidBack.self.quit = true;

@@ -242,6 +242,12 @@ public class GameTests {
 		Play("tap sound");
 		Assert.Equal("on", Get<Switch>("sound").state);
 		Assert.False(AudioController.layers["audio"].Play("balon").mute);
+		// The next start takes the saved choice.
+		Play("tap sound");
+		Game(keepPrefs: true);
+		Assert.Equal("off", Get<Switch>("sound").state);
+		StartRun();
+		Assert.Contains("sound silbato_corto (muted)", Program.Describe());
 	}
 
 	[Fact]
