@@ -14,8 +14,6 @@ public static class World {
 		Engine.Reset();
 		AudioController.layers.Clear();
 		AudioController.self = null;
-		AudioController.music = true;
-		AudioController.sound = true;
 		TouchManager2D.self = null;
 		Strings.words = null;
 		Camera2D.self = null;
