@@ -223,6 +223,8 @@ public static class Scene {
 		game.facebookURL = "https://facebook.example/game";
 		game.Android_rateURL = "https://store.example/rate";
 		game.Android_mivetecURL = "https://store.example/more";
+		game.iOS_rateURL = "https://ios-store.example/rate";
+		game.iOS_mivetecURL = "https://ios-store.example/more";
 
 		// The player: one model per team under his Switch, the ball, the grass and the kicks
 		GameObject grass = Obj("grass", null, 0, 0, 50);

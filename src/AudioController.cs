@@ -136,9 +136,10 @@ public class AudioController : MonoBehaviour {
 		
 		fade = gameObject.AddComponent<FadeAudio>();
 		
-		// Only the first layer with a given name is registered in `layers`.
-		if (!layers.ContainsKey(this.name)) {
-			layers.Add(this.name, this);
+		// Only the first live layer with a given name is registered in `layers`; a destroyed one,
+		// as after a scene reload, gives its place to the new one.
+		if (!layers.ContainsKey(this.name) || !layers[this.name]) {
+			layers[this.name] = this;
 		}
 		
 		if (self==null) {

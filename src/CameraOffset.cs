@@ -14,12 +14,9 @@ public class CameraOffset : MonoBehaviour {
 		camera2D = Camera.main.GetComponent<Camera2D>();
 		pos = transform.position;
 		
-		// One sign serves both axes: right or bottom flips both, and right with bottom cancels.
-		if (anchorX == AnchorPosX.right) {val = -val;}
-		if (anchorY == AnchorPosY.bottom) {val = -val;}
-		
-		pos.x += camera2D.offsetX*val;
-		pos.y += camera2D.offsetY*val;
+		// Each axis takes its own sign: right flips x, bottom flips y.
+		pos.x += camera2D.offsetX*((anchorX == AnchorPosX.right) ? -val : val);
+		pos.y += camera2D.offsetY*((anchorY == AnchorPosY.bottom) ? -val : val);
 		
 		transform.position = pos;
 	}

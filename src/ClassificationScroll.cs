@@ -85,7 +85,7 @@ public class ClassificationScroll : MonoBehaviour {
 					target.Init(pos, 0.5f, "easeOutQuad");
 				}
 				else {
-					Vector3 new_pos = pos + new Vector3(0, -1, 0) * _offset;
+					Vector3 new_pos = target_start + new Vector3(0, 1, 0) * _offset;
 					// Keeps y between offset_start and offset_start + offset_limit.
 					if (new_pos.y > offset_start) {
 						offset = 0;
@@ -111,8 +111,8 @@ public class ClassificationScroll : MonoBehaviour {
 	}
 	
 	public void SetOffset(float _offset) {
-		if (page_width > 0) {
-			SetPage(-(int)Mathf.Round(_offset / page_width));
+		if (page_width < 0) {
+			SetPage((int)Mathf.Round(_offset / page_width));
 		}
 		else {
 			offset = _offset;

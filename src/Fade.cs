@@ -97,8 +97,8 @@ public class Fade : MonoBehaviour {
 		{			
 			
 			// Uses the same step order as Colour: the last frame draws exactly alpha_end, and then
-			// playing turns false.
-			val = Easing.easeInQuad(alpha_start, alpha_end, time / time_end);
+			// playing turns false. A zero time draws alpha_end at once.
+			val = Easing.easeInQuad(alpha_start, alpha_end, (time_end > 0) ? time / time_end : 1);
 			foreach(FadeChild fc in firstValues)
 			{
 				fc.Alpha(val);

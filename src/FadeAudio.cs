@@ -33,7 +33,7 @@ public class FadeAudio : MonoBehaviour {
 
 		if(playing)
 		{
-			controller.musicSource.volume = Easing.easeInOutQuad(volume_start, volume_end, time / time_end);
+			controller.musicSource.volume = Easing.easeInOutQuad(volume_start, volume_end, (time_end > 0) ? time / time_end : 1);
 
 			playing = (time < time_end);
 

@@ -361,7 +361,7 @@ public class GameController : MonoBehaviour {
 					AudioController.layers["audio"].Play("ambiente_falta");
 					yield return new WaitForSeconds(1);
 					failedAnimation.PlayAnimation(0);
-					yield return new WaitForSeconds(goalAnimation.GetAnimationDuration());
+					yield return new WaitForSeconds(failedAnimation.GetAnimationDuration());
 					yield return StartCoroutine("Velado");
 					self.NextMatch(false);
 				}
@@ -458,6 +458,11 @@ public class GameController : MonoBehaviour {
 				};
 				Chartboost.didDismissInterstitial += callback;
 				Chartboost.showInterstitial(CBLocation.Default);
+			} else {
+				// The ad is gone: the sound comes back and the game ends, as on cancel.
+				AudioController.layers["audio"].SetMusic(true);
+				AudioController.layers["audio"].SetSound(true);
+				StartCoroutine("ContinueCancel");
 			}
 		}
 
@@ -570,7 +575,7 @@ public class GameController : MonoBehaviour {
 		}
 
 		private void GotoRate () {
-			Application.OpenURL(Android_rateURL);
+			Application.OpenURL((Application.platform == RuntimePlatform.IPhonePlayer) ? iOS_rateURL : Android_rateURL);
 			GoogleAnalytics.Event("ui", "click", "rate", 0);
 		}
 
@@ -580,7 +585,7 @@ public class GameController : MonoBehaviour {
 		}
 
 		private void GotoMivetec () {
-			Application.OpenURL(Android_mivetecURL);
+			Application.OpenURL((Application.platform == RuntimePlatform.IPhonePlayer) ? iOS_mivetecURL : Android_mivetecURL);
 			GoogleAnalytics.Event("ui", "click", "mivetec games", 0);
 		}
 

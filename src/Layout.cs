@@ -31,12 +31,9 @@ public class Layout : MonoBehaviour {
 		position = transform.position;
 		
 		if (offset) {
-			// One sign serves both axes; right together with bottom cancels out.
-			if (anchorX == AnchorPosX.right) {val = -val;}
-			if (anchorY == AnchorPosY.bottom) {val = -val;}
-			
-			position.x += camera2D.offsetX*val;
-			position.y += camera2D.offsetY*val;
+			// Each axis takes its own sign: right flips x, bottom flips y.
+			position.x += camera2D.offsetX*((anchorX == AnchorPosX.right) ? -val : val);
+			position.y += camera2D.offsetY*((anchorY == AnchorPosY.bottom) ? -val : val);
 			
 			transform.position = position;
 		}
@@ -45,8 +42,9 @@ public class Layout : MonoBehaviour {
 			Vector3 pos = transform.position;
 			
 			Vector3 scale = transform.localScale;
-			// Grows by 1 + 2*offset over the renderer height to span the extra screen margin.
-			scale.x = ((camera2D.offsetX*2)/renderer.bounds.size.y + 1) * scale.x;
+			// Grows by 1 + 2*offset over the renderer's width and height to span the extra screen
+			// margin.
+			scale.x = ((camera2D.offsetX*2)/renderer.bounds.size.x + 1) * scale.x;
 			scale.y = ((camera2D.offsetY*2)/renderer.bounds.size.y + 1) * scale.y;
 			transform.localScale = scale;
 		}

@@ -40,7 +40,7 @@ public class Move : MonoBehaviour {
 		{
 			// Same step order as Colour and Fade: the last frame lands exactly on the target, and
 			// then playing turns false.
-			float t = time / time_end;
+			float t = (time_end > 0) ? time / time_end : 1;
 			transform.localPosition = new Vector3(Easing.Ease(ease, position_start.x, position_end.x, t),
 				Easing.Ease(ease, position_start.y, position_end.y, t),
 				Easing.Ease(ease, position_start.z, position_end.z, t));

@@ -35,7 +35,7 @@ public class Scale : MonoBehaviour {
 
 		if(playing)
 		{
-			val = Easing.easeOutQuad(scale_start, scale_end, time / time_end);
+			val = Easing.easeOutQuad(scale_start, scale_end, (time_end > 0) ? time / time_end : 1);
 			transform.localScale = Vector3.one * val;
 
 			playing = (time < time_end);

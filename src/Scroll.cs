@@ -78,8 +78,8 @@ public class Scroll : MonoBehaviour {
 			
 			began_time = Time.time;
 			
-			last_offset = began_offset;
-			last_time = began_time;
+			moved_offset = began_offset;
+			moved_time = began_time;
 			
 			delta_offset = 0f;
 			delta_time = 0f;

@@ -106,10 +106,10 @@ public class TouchManager : MonoBehaviour
 		if(chainManager != null)
 		{
 			// A new touch that hits something here is not passed on, so this layer blocks presses
-			// beneath it; moves and releases always pass through.
-			if(hits.Length == 0 || t.phase != TouchPhase.Began)
+			// beneath it; moves and releases always pass through. Only this touch is passed on.
+			if((hits.Length == 0 || t.phase != TouchPhase.Began) && chainManager.touchActive)
 			{
-				chainManager.CalculateInput();	
+				chainManager.CalculateTouch(t);	
 			}
 		}
 		
@@ -165,7 +165,8 @@ public class TouchManager : MonoBehaviour
 			// Entries not refreshed above still hold an old hit that is not in hits, meaning the
 			// finger has left them. They keep getting messages with over false until the touch
 			// ends.
-			if(Array.IndexOf(hits, fd.hit) == -1)  // not found
+			// A destroyed object is skipped, since it can't take a message.
+			if(Array.IndexOf(hits, fd.hit) == -1 && fd.hit.collider)  // not found
 			{
 				fd.position = t.position;
 				fd.phase = t.phase;
@@ -188,7 +189,7 @@ public class TouchManager : MonoBehaviour
 
 		
 	/// <summary>
-	/// Sends Canceled to every tracked object, leaving over and pressed unchanged.
+	/// Sends Canceled to every tracked object not destroyed, leaving over and pressed unchanged.
 	/// </summary>
 	private void Release()
 	{
@@ -204,7 +205,7 @@ public class TouchManager : MonoBehaviour
 			
 				h.phase = TouchPhase.Canceled;		
 				
-				h.hit.collider.SendMessage("OnTouch",h,SendMessageOptions.DontRequireReceiver);
+				if(h.hit.collider) h.hit.collider.SendMessage("OnTouch",h,SendMessageOptions.DontRequireReceiver);
 			}
 		}	
 	}

@@ -166,7 +166,8 @@ public class TouchManager2D : MonoBehaviour
 			
 			// Entries not refreshed above hold an old hit, meaning the finger has left them. They
 			// keep getting messages with over false until the touch ends.
-			if(Array.IndexOf(hits, fd.hit) == -1)  // not found
+			// A destroyed object is skipped, since it can't take a message.
+			if(Array.IndexOf(hits, fd.hit) == -1 && fd.hit.collider)  // not found
 			{
 				fd.position = t.position;
 				fd.phase = t.phase;
@@ -202,7 +203,7 @@ public class TouchManager2D : MonoBehaviour
 			
 				h.phase = TouchPhase.Canceled;		
 				
-				h.hit.collider.SendMessage("OnTouch2D",h,SendMessageOptions.DontRequireReceiver);
+				if(h.hit.collider) h.hit.collider.SendMessage("OnTouch2D",h,SendMessageOptions.DontRequireReceiver);
 			}
 		}	
 	}

@@ -67,6 +67,30 @@ public class ComponentTests {
 		Assert.Equal(new object[] { TouchPhase.Began, TouchPhase.Canceled }, r.got);
 		Touch(a.transform.position, TouchPhase.Ended);
 		Assert.Equal(2, r.got.Count);
+
+		// Two fingers at once: the chained manager hears each touch once, and a press on the
+		// front layer stays blocked from the one beneath.
+		front.Enable();
+		Recorder rb = Add<Recorder>(b);
+		GameObject under = Obj("under", null, 0, 0, 5);
+		under.layer = 1;
+		Add<Collider>(under).size = new Vector3(10, 10, 1);
+		Recorder ru = Add<Recorder>(under);
+		GameObject behind = Obj("behind", null, 0, 0, 5);
+		Add<Collider>(behind).size = new Vector3(10, 10, 1);
+		Recorder rh = Add<Recorder>(behind);
+		Input.AddTouch(0, Camera.main.WorldToScreenPoint(b.transform.position), TouchPhase.Began);
+		Input.AddTouch(1, Camera.main.WorldToScreenPoint(a.transform.position), TouchPhase.Began);
+		Engine.Frame();
+		Assert.Equal(new object[] { TouchPhase.Began }, rb.got);
+		Assert.Empty(ru.got);
+		// An object destroyed under a held finger is skipped, and the others still hear the end.
+		UnityEngine.Object.Destroy(a);
+		Input.AddTouch(1, Vector2.zero, TouchPhase.Moved);
+		Engine.Frame();
+		Input.AddTouch(1, Vector2.zero, TouchPhase.Ended);
+		Engine.Frame();
+		Assert.Equal(new object[] { TouchPhase.Began, TouchPhase.Moved, TouchPhase.Ended }, rh.got);
 	}
 
 	[Fact]
@@ -125,6 +149,13 @@ public class ComponentTests {
 		Touch(new Vector3(30, 0, 0), TouchPhase.Began);
 		Touch(Vector3.zero, TouchPhase.Ended);
 		Assert.Single(got);
+		// A button destroyed under a held finger is skipped, and the one behind still hears the end.
+		Recorder behind = Add<Recorder>(far.gameObject);
+		Touch(Vector3.zero, TouchPhase.Began);
+		UnityEngine.Object.Destroy(near.gameObject);
+		Touch(new Vector3(30, 0, 0), TouchPhase.Moved);
+		Touch(new Vector3(30, 0, 0), TouchPhase.Ended);
+		Assert.Equal(new object[] { TouchPhase.Began, TouchPhase.Moved, TouchPhase.Ended }, behind.got);
 	}
 
 	[Fact]
@@ -241,6 +272,16 @@ public class ComponentTests {
 		Engine.Run(0.5f);
 		Assert.Equal(Vector3.one, folder.transform.Find("f2").localScale);
 		Assert.Equal(new Vector3(10, 0, 0), folder.transform.Find("f2").localPosition);
+		// A zero time lands on the target at once.
+		fade.Init(1, 0);
+		colour.Init(Color.white, 0);
+		move.Init(Vector3.zero, 0);
+		scale.Init(1, 0);
+		Engine.Frame();
+		Assert.Equal(1, text.color.a);
+		Assert.Equal(Color.white, tintedText.color);
+		Assert.Equal(Vector3.zero, move.transform.localPosition);
+		Assert.Equal(1, scale.transform.localScale.x);
 	}
 
 	[Fact]
@@ -381,6 +422,18 @@ public class ComponentTests {
 		scroll.SetPage(5);
 		scroll.SetPage(-3);
 		Assert.Equal(new[] { 1, 2, 0 }, pages);
+
+		// Not paged: a drag released within the limits keeps the list where the finger took it,
+		// here clamped at its start plus offset_limit.
+		scroll = DragArea<ClassificationScroll>();
+		scroll.target = Add<Move>(Obj("content", null, 0, -50));
+		scroll.offset_limit = -10;
+		Engine.Frame();
+		Touch(Vector3.zero, TouchPhase.Began);
+		Touch(new Vector3(0, -30, 0), TouchPhase.Moved);
+		Touch(new Vector3(0, -30, 0), TouchPhase.Ended);
+		Engine.Run(0.6f);
+		Assert.Equal(-60, scroll.target.transform.localPosition.y, 3);
 	}
 
 	static AudioController Audio(string name, int poolSize) {
@@ -420,6 +473,9 @@ public class ComponentTests {
 		fx.ResumeMusic(0.8f);
 		Engine.Run(0.3f);
 		Assert.Equal(0.8f, fx.musicSource.volume, 3);
+		fx.StopMusic(0);
+		Engine.Frame();
+		Assert.Equal(0, fx.musicSource.volume);
 
 		AudioController.SetSound();
 		Assert.True(source3D.audio.mute && fx.Play("a").mute);
@@ -428,6 +484,15 @@ public class ComponentTests {
 		Assert.True(source3D.audio.mute);
 		AudioController.SetMusic();
 		Assert.True(fx.musicSource.mute);
+
+		// A layer made anew after the old one is destroyed, as on a scene reload, takes the toggles.
+		UnityEngine.Object.Destroy(fx.gameObject);
+		Engine.Frame();
+		Engine.loading = true;
+		AudioController again = Audio("fx", 1);
+		Engine.Frame();
+		AudioController.SetSound();
+		Assert.True(again.all[0].mute);
 	}
 
 	[Fact]
@@ -575,5 +640,26 @@ public class ComponentTests {
 		Assert.Equal(10 + 5.35f / 2, corner.transform.position.y, 2);
 		Assert.Equal(1 - 2 * 5.35f / 10, back.transform.localScale.y, 2);
 		Assert.Equal(new Vector3(0, 0, 5), guide.transform.localPosition);
+
+		// Fit by height, 5 less on each side: anchored right and bottom, objects move by +5 / 2
+		// across, and a renderer twice as wide as high stretches by its width.
+		Fit(Camera2Doffset.height, 640, 1136);
+		CameraOffset corner2 = Add<CameraOffset>(Obj("corner"));
+		corner2.anchorX = AnchorPosX.right;
+		corner2.anchorY = AnchorPosY.bottom;
+		GameObject wide = Obj("wide");
+		Add<Renderer>(wide).bounds = new Bounds(Vector3.zero, new Vector3(20, 10, 1));
+		Add<CameraSize>(wide);
+		GameObject laid = Obj("laid");
+		Add<Renderer>(laid).bounds = new Bounds(Vector3.zero, new Vector3(20, 10, 1));
+		Layout layout = Add<Layout>(laid);
+		layout.offset = layout.size = true;
+		layout.anchorX = AnchorPosX.right;
+		layout.anchorY = AnchorPosY.bottom;
+		Engine.Frame();
+		Assert.Equal(2.5f, corner2.transform.position.x, 3);
+		Assert.Equal(2.5f, laid.transform.position.x, 3);
+		Assert.Equal(0.5f, wide.transform.localScale.x, 3);
+		Assert.Equal(0.5f, laid.transform.localScale.x, 3);
 	}
 }

@@ -259,6 +259,11 @@ public class GameTests {
 		Assert.Contains("open url: " + game.facebookURL, shown);
 		Assert.Contains("open url: " + game.Android_mivetecURL, shown);
 		Assert.Contains("Event(ui, click, gamecenter, 0)", shown);
+		// On iOS the store links are the iOS ones.
+		Application.platform = RuntimePlatform.IPhonePlayer;
+		Play("tap rate", "tap more_games");
+		Assert.Contains("open url: " + game.iOS_rateURL, output.ToString());
+		Assert.Contains("open url: " + game.iOS_mivetecURL, output.ToString());
 	}
 
 	static int FreePort() {

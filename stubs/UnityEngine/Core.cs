@@ -122,6 +122,7 @@ public class Component : Object {
 	}
 
 	public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) {
+		if (destroyed) throw new NullReferenceException("The " + GetType().Name + " has been destroyed");
 		gameObject.SendMessage(methodName, value, options);
 	}
 
