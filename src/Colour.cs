@@ -77,9 +77,10 @@ public class Colour : MonoBehaviour {
 			// The colour is evaluated before time advances, so the frame that clamps time is
 			// followed by one drawn exactly at the end colour, and then playing turns false. With
 			// time_end 0.5 and 0.2 s frames the draws are at 0, 0.2, 0.4 and 0.5.
-			val.r = Easing.easeOutQuad(color_start.r, color_end.r, (time_end > 0) ? time / time_end : 1);
-			val.g = Easing.easeOutQuad(color_start.g, color_end.g, (time_end > 0) ? time / time_end : 1);
-			val.b = Easing.easeInOutQuad(color_start.b, color_end.b, (time_end > 0) ? time / time_end : 1);
+			float t = (time_end > 0) ? time / time_end : 1;
+			val.r = Easing.easeOutQuad(color_start.r, color_end.r, t);
+			val.g = Easing.easeOutQuad(color_start.g, color_end.g, t);
+			val.b = Easing.easeInOutQuad(color_start.b, color_end.b, t);
 			foreach(GameObject go in targets)
 			{
 				_Color(go,val);
