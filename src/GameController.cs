@@ -65,8 +65,8 @@ public class GameController : MonoBehaviour {
 
 		void Awake () {
 			self = this;
-			hudTopMove = Camera.main.transform.Find("interface-top").GetComponent<Move>() as Move;
-			hudBottomMove = Camera.main.transform.Find("interface-bottom").GetComponent<Move>() as Move;
+			hudTopMove = Camera.main.transform.Find("interface-top").GetComponent<Move>();
+			hudBottomMove = Camera.main.transform.Find("interface-bottom").GetComponent<Move>();
 			tm_goals = Camera.main.transform.Find("interface-top/goal/goal_count").GetComponent<TextMesh>();
 			tm_lives = Camera.main.transform.Find("interface-top/life/life_count").GetComponent<TextMesh>();
 			goals_scale = tm_goals.GetComponent<Scale>();
