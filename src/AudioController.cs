@@ -28,8 +28,7 @@ public class AudioController : MonoBehaviour {
 		PlayerPrefs.SetInt("music", (music) ? 1 : 0);
 		
 		foreach (KeyValuePair<string, AudioController> pair in layers) {
-			AudioController audioController = pair.Value;
-			audioController.SetMusic(music);
+			pair.Value.SetMusic(music);
 		}
 
 		if (musicChange!=null) {
@@ -45,8 +44,7 @@ public class AudioController : MonoBehaviour {
 		PlayerPrefs.SetInt("sound", (sound) ? 1 : 0);
 		
 		foreach (KeyValuePair<string, AudioController> pair in layers) {
-			AudioController audioController = pair.Value;
-			audioController.SetSound(sound);
+			pair.Value.SetSound(sound);
 		}
 		
 		
